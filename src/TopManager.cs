@@ -66,7 +66,8 @@ public class TopManager : MonoBehaviour {
 	void Awake()
 	{
 		// Only the first instance fills the caches and becomes Instance. It persists across scene
-		// loads, so the lists hold the same objects for the whole session.
+		// loads, so the lists hold the same objects for the whole session; the copy that a later
+		// load of the scene brings is destroyed with its tops.
 		if (_instance == null) 
 		{
 			_instance = this;
@@ -101,6 +102,10 @@ public class TopManager : MonoBehaviour {
 			{
 				petAnimList.Add(petList[i].transform.GetChild(0).gameObject.GetComponent<Animator>());
 			}
+		}
+		else
+		{
+			Destroy(this.gameObject);
 		}
 	}
 	
@@ -302,6 +307,8 @@ public class TopManager : MonoBehaviour {
 			if(i == (topType - 1))
 			{
 				toplist[i].SetActive(true);
+				model1List[i].SetActive(false);
+				model2List[i].SetActive(false);
 				topModList[i].SetActive(false);
 
 				//魂力小于5000时候显示模型1

@@ -14,7 +14,8 @@ namespace UnityEngine
 		{
 		}
 
-		// Destroying a component removes it from its GameObject at once.
+		// Destroying a component removes it from its GameObject at once; a GameObject, which nothing
+		// draws here, stays as it is.
 		public static void Destroy(Object target)
 		{
 			Component component = target as Component;

@@ -110,6 +110,10 @@ public class TopManagerTests
 		Assert.Equal(new Vector3(0f, 0f, -1000f), manager.transform.localPosition);
 		Assert.Same(manager.top_s_list[2], manager.GetTopRenderTexture(3, 5000));
 		Assert.Equal("show", Scene.shouAnimators[2].currentState);
+		// Only the requested model renders into the texture.
+		Assert.False(Model(3, 0).activeSelf);
+		manager.GetTopRenderTexture(3, 100);
+		Assert.False(Model(3, 1).activeSelf);
 		Assert.Null(manager.GetTopRenderTexture(0, 100));
 		Assert.Null(manager.GetTopRenderTexture(8, 100));
 	}
