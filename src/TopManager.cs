@@ -399,8 +399,6 @@ public class TopManager : MonoBehaviour {
 	//	宠物跑动画
 	public void ShowPetRun()
 	{
-		Vector3[] animaPath;
-
 		for(int i = 0;i < petList.Count; i ++)
 		{
 			if(petList[i].activeSelf)
@@ -414,13 +412,11 @@ public class TopManager : MonoBehaviour {
 					if(petList[i].GetComponent<iTween>() == null)
 					{
 						//轨迹动画
-						animaPath = iTweenPath.GetPath("pet_run_" + i.ToString());
-						
 						Hashtable pathAnimaTable = new Hashtable();	
 						pathAnimaTable.Add("easeType", iTween.EaseType.linear);
 						pathAnimaTable.Add("time", 3f);
 						pathAnimaTable.Add("loopType", "none");
-						pathAnimaTable.Add("path", animaPath);
+						pathAnimaTable.Add("path", iTweenPath.GetPath("pet_run_" + i.ToString()));
 						pathAnimaTable.Add("orienttopath", true);
 						// AnimationEnd receives the pet index through oncompleteparams and puts
 						// that pet back in its wait pose once the 3-second path finishes.
